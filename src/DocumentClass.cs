@@ -119,6 +119,13 @@ public class DocumentClass : MonoBehaviour
 	{
 		EtceteraAndroid.enableImmersiveMode(true);
 		Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID" , false);
+		if(PlayerPrefs.GetInt("isFirstLoad") == 0)
+			ResourcesToPersistent();
+		var saved = JSON.Parse(File.ReadAllText(_p_path + "/versioncontrol" + _extension));
+		for(int i = 1 ; i <= 14 ; i++)
+			_version_Array[i] = saved["VERSION_CONTROL"][i-1][0].Value;
+		if(IsInternetAvailable())
+			StartCoroutine(FetchVersion_Data());
 	}
 	
 	/// <summary>

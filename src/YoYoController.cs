@@ -49,6 +49,24 @@ public partial class YoYoController : MonoBehaviour
         if (counter > 31.415928f) counter = 0;
     }
 
+    public void ShowYoYo()
+    {
+        // Drops on its rope only when the server turns it on and has a game for it.
+        if (ThirdParties.i.YoYoActive == 1 && ThirdParties.i.yoyoGamesList.Count > 0)
+        {
+            GetTextureForYoYo();
+            rope.transform.position = new Vector3(rope.transform.position.x, posY, 0);
+            iTween.MoveTo(rope, iTween.Hash("y", finalY, "time", 1.0f, "easetype", iTween.EaseType.easeOutBack));
+            isYoyoVisible = true;
+        }
+    }
+
+    public void HideYoyo()
+    {
+        iTween.MoveTo(rope, iTween.Hash("y", posY, "time", 1.0f, "easetype", iTween.EaseType.easeOutBack));
+        isYoyoVisible = false;
+    }
+
     public void YoyoClicked()
     {
         string tempString = ThirdParties.i.yoyoGamesList[ThirdParties.i.showYoyoCounter].game_Link;
