@@ -162,6 +162,7 @@ public class IntroTests
 		Assert.DoesNotContain("ExitPopUp", looks[7]);
 
 		output = game.Run("wait 3", "tap Settings", "wait 0.5", "look", "tap Share", "wait 1", "net off", "tap Settings", "wait 0.5", "tap Share", "wait 1");
+		Assert.Contains("Sound: Sound Off", Looks(output)[0]);
 		Assert.Contains("Speak: Speak Off", Looks(output)[0]);
 		var image = Path.Combine(game.Data, "myImage.png");
 		Assert.Contains("| " + image, output);
