@@ -116,7 +116,7 @@ static class Scenes
 	static GameObject SettingButton(GameObject settings, string name, Action click, string text)
 	{
 		var button = Btn(name, click, settings, text, false);
-		button.AddComponent<SettingBtnAnimation>().openPosition = new Vector2(0, 80 * (settings.transform.childCount));
+		button.AddComponent<SettingBtnAnimation>().openPosition = new Vector2(0, 80 * settings.transform.childCount);
 		return button;
 	}
 

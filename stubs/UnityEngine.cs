@@ -333,15 +333,13 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		public string text = "", error;
-		public byte[] bytes = new byte[0];
 
 		public WWW(string url, byte[] postData = null)
 		{
 			try
 			{
 				var response = (postData == null ? client.GetAsync(url) : client.PostAsync(url, new ByteArrayContent(postData))).Result;
-				bytes = response.Content.ReadAsByteArrayAsync().Result;
-				text = Encoding.UTF8.GetString(bytes);
+				text = response.Content.ReadAsStringAsync().Result;
 				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
 			catch (Exception e)
