@@ -30,7 +30,6 @@ public class ThirdParties : MonoBehaviour
 
 	public class GameItem
 	{
-		public string name;
 		public string game_Link;
 		public Texture image;
 	}
@@ -80,7 +79,6 @@ public class ThirdParties : MonoBehaviour
 		for(int n = 0; n < jd["games"].Count; n++)
 		{
 			GameItem item = new GameItem();
-			item.name = jd["games"][n]["name"].Value;
 			item.game_Link = jd["games"][n]["link"].Value;
 			WWW _image = new WWW(jd["games"][n]["image"].Value);
 			yield return _image;
