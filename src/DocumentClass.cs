@@ -92,6 +92,7 @@ public class DocumentClass : MonoBehaviour
 		if(_docClass != null)
 		{
 			GameObject.Destroy(gameObject);
+			return;
 		}	
 		// Cached for WriteJsonData.
 		_p_path = Application.persistentDataPath; 
@@ -204,7 +205,8 @@ public class DocumentClass : MonoBehaviour
 		WWW  _fff_www = new WWW(FFF_Link);
 		yield return _fff_www;
 		Debug.Log("2Nd Launch Fetching FFF Data = " + _fff_www.text);
-		WriteJsonData("fff" , _fff_www.text);
+		if(_fff_www.error == null)
+			WriteJsonData("fff" , _fff_www.text);
 		StopCoroutine("FetchFFF_Data");
 	}
 	
@@ -217,6 +219,9 @@ public class DocumentClass : MonoBehaviour
 		Debug.Log("Link Counter = " + linkCounter);
 		_www[linkCounter] = new WWW(_questionUrl[linkCounter]);
 		yield return _www[linkCounter];
+		// A failed download stops the scan: the set and versioncontrol.json stay as they were.
+		if(_www[linkCounter].error != null)
+			yield break;
 		WriteJsonData("q"+linkCounter ,_www[linkCounter].text);
 		Debug.Log("Inside Fetch Question Data ==== " + _www[linkCounter].text);
 		linkCounter += 1;

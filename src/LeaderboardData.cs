@@ -59,16 +59,21 @@ public class LeaderboardData : MonoBehaviour {
                 LeaderboardStripArray.Add(go);
             }
         }
+        // Strips beyond this board's entries are hidden until a larger board needs them again.
+        for (int i = 0; i < LeaderboardStripArray.Count; i++)
+            LeaderboardStripArray[i].SetActive(i < m_LeaderboardData.Count);
 
         RectTransform rectTrans = transform.GetComponent<RectTransform>();
         // Grid height grows 33 units per entry beyond ten, so 15 entries give 5 * 33 = 165. With
-        // ten or fewer entries the size is left as it was.
+        // ten or fewer entries it is reset to zero.
         if (m_LeaderboardData.Count > 10)
         {
             int temp = m_LeaderboardData.Count - 10;          
 
             rectTrans.sizeDelta = new Vector2(0, 33 * temp);
         }
+        else
+            rectTrans.sizeDelta = new Vector2(0, 0);
 
     }
 
@@ -134,8 +139,7 @@ public class LeaderboardData : MonoBehaviour {
 		jsonString.AddField("hash", m_hash_key);
 
 		var encoding = new System.Text.UTF8Encoding();
-		// ASCII encoding turns any non-ASCII character, such as one in the player name, into '?'.
-		byte[] pData = System.Text.Encoding.ASCII.GetBytes (jsonString.ToString ());
+		byte[] pData = encoding.GetBytes (jsonString.ToString ());
 		WWW request = new WWW (link_update_score,pData);
 		yield return request;
 

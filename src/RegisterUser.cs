@@ -48,7 +48,7 @@ public class RegisterUser : MonoBehaviour
 		JSONObject jsonString = new JSONObject();
 		jsonString.AddField("dId", SystemInfo.deviceUniqueIdentifier);
 		jsonString.AddField("pName", PlayerPrefs.GetString("m_pname"));
-		WWW request = new WWW(link_register, System.Text.Encoding.ASCII.GetBytes(jsonString.ToString()));
+		WWW request = new WWW(link_register, System.Text.Encoding.UTF8.GetBytes(jsonString.ToString()));
 		yield return request;
 
 		if(request.error != null)

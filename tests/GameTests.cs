@@ -18,7 +18,7 @@ public class LoadingAndQuestionTests
 		$"[{{\"Q\":\"{question}\",\"A\":\"a\",\"B\":\"b\",\"C\":\"c\",\"D\":\"d\",\"ANS\":\"{answer}\"}}]";
 
 	[Fact]
-	public void NewerSetsAreDownloadedAndPlayedAndOfflineTheBundledOnesPlay()
+	public void NewerSetsAreDownloadedAndPlayedAndOfflineOrOnAFailedDownloadTheBundledOnesPlay()
 	{
 		var versions = "{\"VERSION_CONTROL\":[" + string.Join(",", Enumerable.Range(0, 15).Select(i => i == 2 || i == 14 ? "[2]" : "[1]")) + "]}";
 		using var game = new Game(new()
@@ -38,6 +38,12 @@ public class LoadingAndQuestionTests
 		looks = Looks(game.RunIn(offline, "net off", "wait 3", "tap Play", "wait 2", "look"));
 		Assert.Contains("Question: Q. " + Bundled("fff", 0, "Q"), looks[0]);
 		Assert.DoesNotContain("Downloaded", File.ReadAllText(Path.Combine(offline, "q3.json")));
+
+		using var failing = new Game(new() { ["versioncontrol.json"] = versions });
+		looks = Looks(failing.Run("wait 3", "tap Play", "wait 2", "look"));
+		Assert.Contains("Question: Q. " + Bundled("fff", 0, "Q"), looks[0]);
+		Assert.Contains(Bundled("q3", 0, "Q"), File.ReadAllText(Path.Combine(failing.Data, "q3.json")));
+		Assert.NotEqual(versions, File.ReadAllText(Path.Combine(failing.Data, "versioncontrol.json")));
 	}
 }
 
