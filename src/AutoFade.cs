@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Loads a scene between a fade-out and a fade-in, from an object that is kept across the load.
+/// Loads a scene after the fade-out time, from an object that is kept across the load.
 /// </summary>
 public class AutoFade : MonoBehaviour
 {
@@ -22,6 +22,5 @@ public class AutoFade : MonoBehaviour
 	{
 		yield return new WaitForSeconds(aFadeOutTime);
 		Application.LoadLevel(aLevelName);
-		yield return new WaitForSeconds(aFadeInTime);
 	}
 }

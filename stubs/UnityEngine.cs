@@ -481,8 +481,6 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager
-	{
-		public static void LoadScene(string name) => Application.LoadLevel(name);
-	}
+	// The game only names this namespace; it calls nothing in it.
+	public static class SceneManager { }
 }
