@@ -196,8 +196,7 @@ public class DocumentClass : MonoBehaviour
 	
 	private float SavedVersions(int _index)
 	{
-		float version = float.Parse(_version_Array[_index]);
-		return version;
+		return float.Parse(_version_Array[_index]);
 	}
 	
 	IEnumerator FetchFFF_Data()
@@ -280,10 +279,7 @@ public class DocumentClass : MonoBehaviour
 			Debug.LogError("File name can not be empty");
 			return string.Empty;
 		}			
-		string value = string.Empty;		
-		TextAsset txtasset = Resources.Load<TextAsset>(filename);
-		value = txtasset.text;
-		return value;
+		return Resources.Load<TextAsset>(filename).text;
 	}
 	
 	/// <summary>

@@ -82,7 +82,7 @@ public class FastestFingerScript : MonoBehaviour
         {
             fff_totalTime -= Time.deltaTime;
             // Shows two digits on each side of the point, e.g. 7.3456 shows as "07.35".
-            countDownTimer.transform.GetComponent<Text>().text = string.Format("{0:00.00}", fff_totalTime).ToString();
+            countDownTimer.transform.GetComponent<Text>().text = string.Format("{0:00.00}", fff_totalTime);
         }
     }
 
@@ -106,8 +106,7 @@ public class FastestFingerScript : MonoBehaviour
             }
             PlayerPrefs.SetInt("FFF", PlayerPrefs.GetInt("FFF") + 1);
 
-            DemoEasySQLiteStaticController.Item selectRow = new DemoEasySQLiteStaticController.Item();
-            selectRow = DemoEasySQLiteStaticController._obj.GetQuestionData(num, "fff");
+            DemoEasySQLiteStaticController.Item selectRow = DemoEasySQLiteStaticController._obj.GetQuestionData(num, "fff");
             fff_Data.Q = selectRow.Q;
             fff_Data.A = selectRow.A;
             fff_Data.B = selectRow.B;

@@ -68,9 +68,7 @@ public class LeaderboardData : MonoBehaviour {
         // ten or fewer entries it is reset to zero.
         if (m_LeaderboardData.Count > 10)
         {
-            int temp = m_LeaderboardData.Count - 10;          
-
-            rectTrans.sizeDelta = new Vector2(0, 33 * temp);
+            rectTrans.sizeDelta = new Vector2(0, 33 * (m_LeaderboardData.Count - 10));
         }
         else
             rectTrans.sizeDelta = new Vector2(0, 0);
@@ -109,8 +107,7 @@ public class LeaderboardData : MonoBehaviour {
     {
         // ToTitleCase capitalizes every word and lowercases the other letters, except in words
         // that are all capitals.
-        string first = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(input);
-        return first;
+        return System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(input);
     }
 	public void m_SubmitScore(int _receivedScore,int _received_Q_No)
 	{		
@@ -145,11 +142,11 @@ public class LeaderboardData : MonoBehaviour {
 
 		if (request.error != null)
 		{
-			Debug.Log(filterStr+"  update_score   request error: "+request.error.ToString());
+			Debug.Log(filterStr+"  update_score   request error: "+request.error);
 		}			
 		else
 		{
-			Debug.Log(filterStr+"******************score update success*******************" + request.text.ToString());			
+			Debug.Log(filterStr+"******************score update success*******************" + request.text);			
             // The board is refetched only after the submit request succeeds.
             m_GetLeaderBoard();
 		}
@@ -204,12 +201,12 @@ public class LeaderboardData : MonoBehaviour {
 		
 		if (request.error != null)
 		{
-			Debug.Log(filterStr+"    get_leaderboard  request error: "+request.error.ToString());
+			Debug.Log(filterStr+"    get_leaderboard  request error: "+request.error);
 		}	
 		else
 		{
 			m_LeaderboardData=new List<SetLeaderboradData>();
-			Debug.Log(filterStr+"    ******************score update success*******************" + request.text.ToString());
+			Debug.Log(filterStr+"    ******************score update success*******************" + request.text);
 
 			var jd  = JSON.Parse(request.text);
 			
@@ -282,7 +279,7 @@ public class LeaderboardData : MonoBehaviour {
         // SHA-1 digest becomes 40 lowercase hex characters.
         string str = System.BitConverter.ToString (hash).Replace ("-", string.Empty).ToLowerInvariant ();
 
-		Debug.Log ("str  :  " + str.ToString ());
+		Debug.Log ("str  :  " + str);
 		return str;
    }
 }

@@ -22,7 +22,7 @@ public class RateMyApp : MonoBehaviour
 
         if (_messageText && ThirdParties.i.RateUsText != string.Empty)
         {
-            _messageText.text = ThirdParties.i.RateUsText.ToString();
+            _messageText.text = ThirdParties.i.RateUsText;
         }
 
 
@@ -81,8 +81,7 @@ public class RateMyApp : MonoBehaviour
         ThirdParties.i.GA_LogScreen("Rate My App: Popup OK");
         transform.GetComponent<RectTransform>().DOScale(new Vector2(0, 0), 0.5f).SetEase(Ease.InBack).OnComplete(OnTweenComplete);
 
-        string tempString = "market://details?id=com.telretix.kbc";
-        Application.OpenURL(tempString);
+        Application.OpenURL("market://details?id=com.telretix.kbc");
     }
     void OnTweenComplete()
     {

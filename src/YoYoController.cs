@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class YoYoController : MonoBehaviour
+public class YoYoController : MonoBehaviour
 {
     float counter, scaleX, scaleY;
     float posY;
@@ -69,7 +69,6 @@ public partial class YoYoController : MonoBehaviour
 
     public void YoyoClicked()
     {
-        string tempString = ThirdParties.i.yoyoGamesList[ThirdParties.i.showYoyoCounter].game_Link;
-        Application.OpenURL(tempString);
+        Application.OpenURL(ThirdParties.i.yoyoGamesList[ThirdParties.i.showYoyoCounter].game_Link);
     }
 }
