@@ -26,7 +26,7 @@ public class CurrencyFormatter : MonoBehaviour {
 		}
 		else
 		{
-			string s_number = string.Empty;
+			string s_reversed = string.Empty;
 			int j = 0;
 			// Builds the grouped string reversed, placing a comma after the third digit and then
 			// after every second one.
@@ -34,35 +34,35 @@ public class CurrencyFormatter : MonoBehaviour {
 			{
 				if(i < 3 )
 				{
-					s_number += s[s.Length - i-1];
+					s_reversed += s[s.Length - i-1];
 					if(i == 2)
 					{
-						s_number += ",";
+						s_reversed += ",";
 					}
 				}
 				else
 				{	
-					s_number += s[s.Length - i-1];
+					s_reversed += s[s.Length - i-1];
 					j += 1;
 					if(j % 2 == 0)
 					{
-						s_number += ",";
+						s_reversed += ",";
 					}
 				}
 			}
-			string s_1 = string.Empty; 
-			for (int i = 0; i < s_number.Length; i++) 
+			string s_grouped = string.Empty; 
+			for (int i = 0; i < s_reversed.Length; i++) 
 			{
-				s_1 += s_number[s_number.Length -  i-1];
+				s_grouped += s_reversed[s_reversed.Length -  i-1];
 			}
 
 			// A comma can land before the first digit, as with 100 giving ",100", so it is
 			// trimmed.
-			if(s_1[0] == ',')
+			if(s_grouped[0] == ',')
 			{
-				s_1 = s_1.TrimStart(',');
+				s_grouped = s_grouped.TrimStart(',');
 			}
-			return s_1;
+			return s_grouped;
 		}
 	}
 }

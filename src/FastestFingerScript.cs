@@ -174,11 +174,11 @@ public class FastestFingerScript : MonoBehaviour
         optionCounter++;
         // The answer is the pressed buttons' names joined in press order, so ANS must use the same
         // names. For example, buttons named A to D pressed B, D, A, C give "BDAC".
-        var getObj = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name;
+        var optionName = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name;
         // Find returns the first active object with that name, so button names must be unique.
         // Disabling the button blocks a repeat press.
-        GameObject.Find(getObj).GetComponent<UnityEngine.UI.Button>().interactable = false;
-        userAnswer += getObj;
+        GameObject.Find(optionName).GetComponent<UnityEngine.UI.Button>().interactable = false;
+        userAnswer += optionName;
         if (optionCounter == totalOptionLength)
         {
             EtceteraAndroid.stop();

@@ -85,7 +85,7 @@ public class LeaderboardData : MonoBehaviour {
             // the list position plus one.
             LeaderboardStripArray[i].transform.GetChild(1).gameObject.GetComponent<Text>().text = (i + 1).ToString();
             string m_uName = m_LeaderboardData[i].s_name;
-            m_uName = FirstCharToUpper(m_uName);
+            m_uName = ToTitleCase(m_uName);
             // A longer name keeps maxNameLength characters plus "..", so a 20-character name at
             // the default of 18 becomes 18 + 2 = 20 characters.
             if (m_uName.Length > maxNameLength)
@@ -103,7 +103,7 @@ public class LeaderboardData : MonoBehaviour {
      
 
     }
-    private string FirstCharToUpper(string input)
+    private string ToTitleCase(string input)
     {
         // ToTitleCase capitalizes every word and lowercases the other letters, except in words
         // that are all capitals.
