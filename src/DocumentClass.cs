@@ -464,11 +464,11 @@ public class DocumentClass : MonoBehaviour
 			}
 			else if(CurrentScene == "GameLoseScene")
 			{
-				AutoFade.LoadLevel("IntroScreen", 0.5f, 0.5f, Color.black);
+				AutoFade.LoadLevel("IntroScreen", DocumentClass._docClass.fadeTime, DocumentClass._docClass.fadeTime, Color.black);
 			}
 			else if(CurrentScene == "GameQuitScene")
 			{
-				AutoFade.LoadLevel("IntroScreen", 0.5f, 0.5f, Color.black);
+				AutoFade.LoadLevel("IntroScreen", DocumentClass._docClass.fadeTime, DocumentClass._docClass.fadeTime, Color.black);
 			}
 			else if(CurrentScene == "MoreGameScreen")
 			{

@@ -119,7 +119,7 @@ public class MainGameScript : MonoBehaviour
 			if(level == 14)
 			{
 				EndGame(_prizes[14]);
-				AutoFade.LoadLevel("GameWin", 0.5f, 0.5f, Color.black);
+				AutoFade.LoadLevel("GameWin", DocumentClass._docClass.fadeTime, DocumentClass._docClass.fadeTime, Color.black);
 				return;
 			}
 			ShowMessageBox("Right answer! You won " + CurrencyFormatter.NumberFormatter(_prizes[level]));
